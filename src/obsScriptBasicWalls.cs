@@ -44,7 +44,7 @@ public class obsScriptBasicWalls : MonoBehaviour
         classInfo = SettingsScript.Instance.currPreset.spawns.Find(x => x.tag == classInfo.tag);
         // The area setting scales the global world size, e.g. worldSize 20 with area 0.5 gives a
         // 10-unit wall length.
-        worldSize = SettingsScript.Instance.GetCalculation("worldSize") * classInfo.vars.f.Find(x => x.label == "area").value;
+        worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize") * classInfo.vars.f.Find(x => x.label == "area").value;
         thickness = classInfo.vars.f.Find(x => x.label == "width").value;
         height = classInfo.vars.f.Find(x => x.label == "height").value;
         moveSpeed = classInfo.vars.f.Find(x => x.label == "moveSpeed").value;

@@ -28,7 +28,7 @@ public class obsScriptCrusher : MonoBehaviour
 
     public void pullVars()
     {
-        worldSize = SettingsScript.Instance.GetCalculation("worldSize");
+        worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
         delay1 = classInfo.vars.f.Find(x => x.label == "delay1").value;
         delay2 = classInfo.vars.f.Find(x => x.label == "delay2").value;
         delay3 = classInfo.vars.f.Find(x => x.label == "delay3").value;

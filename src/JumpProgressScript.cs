@@ -79,13 +79,15 @@ public class JumpProgressScript : MonoBehaviour
         // A full delay gives minHeight and a delay of 0 gives cubeScale plus minHeight. For
         // example, with cubeScale 1.5 and half the delay left, the height is 0.75 + 0.3 = 1.05.
         var progressHeight = cubeScale*(1-currJumpDelay/jumpDelay) + minHeight;
-        // This index throws if currNumJumps reaches maxNumJumps, so the player code must keep it
-        // below that value.
+        // At full charge there is no charging block.
+        if (completedJumps < maxNumJumps)
+        {
         progressBlocks[completedJumps].transform.localPosition = new Vector3(
             progressBlocks[completedJumps].transform.localPosition.x,
             progressHeight,
             progressBlocks[completedJumps].transform.localPosition.z);
         progressBlocks[completedJumps].GetComponent<MeshRenderer>().material = incompleteProgressMaterial;
+        }
         for(int i = completedJumps + 1; i < maxNumJumps; i++)
         {
             Debug.LogFormat("empty jump: {0}",i);

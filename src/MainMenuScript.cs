@@ -65,13 +65,11 @@ public class MainMenuScript : MonoBehaviour
 
     public void updatePresetText() {
 
-        // The header is written using the maxPage from before the recount on the next line, so it
-        // can lag by one load.
-        textPresetContents.text = "page " + page + "/" + maxPage + "\n\n";
-        // Integer division. For example, 30 variables at 15 per page give pages 0 and 1, plus a
-        // page 2 that shows only the header.
-        maxPage = (int)Mathf.Floor(SettingsScript.Instance.currentVariables.Count / itemsPerPage);
+        // Integer division over the last setting's index. For example, 30 variables at 15 per page
+        // give pages 0 and 1.
+        maxPage = (int)Mathf.Floor((SettingsScript.Instance.currentVariables.Count - 1) / itemsPerPage);
         Debug.LogFormat("max page: {0}", maxPage);
+        textPresetContents.text = "page " + page + "/" + maxPage + "\n\n";
         for (int i = page * itemsPerPage; i <= page * itemsPerPage + (itemsPerPage-1); i++) {
             if (SettingsScript.Instance.currentVariables.Count <= i) { break; }
             textPresetContents.text += SettingsScript.Instance.currentVariables[i];

@@ -140,9 +140,8 @@ public class PlayerController : MonoBehaviour
             hoverCube.GetComponent<MeshRenderer>().enabled = false;
         }
 
-        // The teleport happens on key down, in the same frame scroll was reset to 0, so it always
-        // lands straight ahead.
-        if (Input.GetKeyDown(dataManager.Instance.controlsDict["keyButton2"]) && enableTele)
+        // The teleport happens on release, where the hover cube was last shown.
+        if (Input.GetKeyUp(dataManager.Instance.controlsDict["keyButton2"]) && enableTele)
         {
             Debug.Log("dash");
             Debug.Log(transform.position);

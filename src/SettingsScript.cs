@@ -64,9 +64,7 @@ public class SettingsScript : MonoBehaviour
 
         PresetClass newPreset = dataManager.Instance.presetObject.presets.Find(x => x.name == presetName);
 
-        // Shares the default's lists, so later UpdateCheckVars calls write into the default
-        // preset's data too.
-        currPreset.vars = newPreset.vars;
+        UpdateCheckVars(currPreset.vars, newPreset.vars);
         currPreset.score = newPreset.score;
 
         Debug.Log(spawnsToLoad.Count);
@@ -138,6 +136,7 @@ public class SettingsScript : MonoBehaviour
         {
             Debug.LogWarning("No score object found in preset");
         }
+        currPreset.score.currentPhase = phase;
 
         UpdateCheckVars(currPreset.vars, newPreset.vars);
 

@@ -320,9 +320,8 @@ public class dataManager : MonoBehaviour {
 
     if (File.Exists(pathFileName)) {
 
-      string dataAsJson = File.ReadAllText(pathFileName);
+      string dataAsJson = stripComments(File.ReadAllText(pathFileName));
 
-      // Player files are parsed without stripComments, so comments in them make parsing fail.
       if (type == "controls") {
         controlsObjectRaw = new ControlsClassRaw();
         JsonUtility.FromJsonOverwrite(dataAsJson, controlsObjectRaw);

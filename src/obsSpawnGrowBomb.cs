@@ -47,9 +47,7 @@ public class obsSpawnGrowBomb : MonoBehaviour
                 float negEdge = (worldSize / 2) * -safeZone;
                 px = Random.Range(negEdge, posEdge);
                 pz = Random.Range(negEdge, posEdge);
-                // The bound is inclusive, so numPerCluster + 1 bombs spawn each time, and 0 still
-                // gives one.
-                for (int i = 0; i <= numPerCluster; i++)
+                for (int i = 0; i < numPerCluster; i++)
                 {
                     GameObject currObs = Instantiate(obstacle);
                     // Each bomb is offset by up to ±offset and then clamped, so clusters near an

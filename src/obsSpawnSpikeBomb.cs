@@ -29,6 +29,7 @@ public class obsSpawnSpikeBomb : MonoBehaviour
         spawnTime = classInfo.vars.f.Find((FloatElement x) => x.label == "timer").value;
         worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
         spawnEnabled = classInfo.vars.b.Find((BoolElement x) => x.label == "enabled").value;
+        orbPickup = classInfo.vars.b.Find((BoolElement x) => x.label == "orbPickup").value;
         timeRem = delayInitial;
     }
 

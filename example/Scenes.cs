@@ -84,7 +84,7 @@ public static class Scenes
     static TMP_InputField Field(string name, Action submit)
     {
         InputField = Add<TMP_InputField>(Obj(name));
-        InputField.textComponent = Text<TextMeshProUGUI>("Text", "", InputField.transform);
+        InputField.textComponent = Text<TextMeshProUGUI>(name + "Text", "", InputField.transform);
         InputField.text = "";
         Submit = submit;
         return InputField;

@@ -13,7 +13,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Shader shader;
-        public Color color = Color.white;
         public Material(Shader shader) { this.shader = shader; }
     }
 
@@ -27,7 +26,6 @@ namespace UnityEngine
 
     public class LineRenderer : Component
     {
-        public bool enabled = true;
         public Material material;
         public bool useWorldSpace = true;
         public Color startColor = Color.white, endColor = Color.white;

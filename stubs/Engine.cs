@@ -129,20 +129,8 @@ namespace UnityEngine
         internal static GameObject Find(string path)
         {
             bool rootOnly = path.StartsWith("/");
-            string[] names = path.TrimStart('/').Split('/');
-            foreach (GameObject go in objects)
-            {
-                if (go.destroyed || !go.activeInHierarchy || go.name != names[names.Length - 1]) continue;
-                Transform t = go.transform;
-                bool match = true;
-                for (int i = names.Length - 2; i >= 0 && match; i--)
-                {
-                    t = t.parent;
-                    match = t != null && t.name == names[i];
-                }
-                if (match && (!rootOnly || t.parent == null)) return go;
-            }
-            return null;
+            return objects.FirstOrDefault(go => !go.destroyed && go.activeInHierarchy && go.name == path.TrimStart('/')
+                && (!rootOnly || go.transform.parent == null));
         }
 
         // ─── Destroy ───────────────────────────────────────────────────────────
@@ -175,8 +163,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            Coroutine co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Step(co);
             return co;
@@ -186,21 +173,12 @@ namespace UnityEngine
         {
             co.steppedFrame = frame;
             co.waitUntil = null;
-            while (co.stack.Count > 0)
-            {
-                IEnumerator top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); more = false; co.stack.Clear(); break; }
-                if (!more) { co.stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-                if (y is WaitForSeconds ws) { double at = time + ws.seconds - 1e-6; co.waitUntil = () => time >= at; }
-                else if (y is WaitForSecondsRealtime wr) { double at = realTime + wr.seconds - 1e-6; co.waitUntil = () => realTime >= at; }
-                else if (y is Coroutine other) co.waitUntil = () => other.done;
-                return;
-            }
-            co.done = true;
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); more = false; }
+            if (!more) { co.done = true; return; }
+            if (co.routine.Current is WaitForSeconds ws) { double at = time + ws.seconds - 1e-6; co.waitUntil = () => time >= at; }
+            else if (co.routine.Current is WaitForSecondsRealtime wr) { double at = realTime + wr.seconds - 1e-6; co.waitUntil = () => realTime >= at; }
         }
 
         internal static void Invoke(MonoBehaviour owner, string name, float delay)

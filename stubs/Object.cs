@@ -32,13 +32,8 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
         public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            if (original is GameObject go) return (T)(Object)Engine.Clone(go);
-            Component c = (Component)(Object)original;
-            GameObject copy = Engine.Clone(c.gameObject);
-            return (T)(Object)copy.components[c.gameObject.components.IndexOf(c)];
-        }
+        /// <summary>Copies a GameObject's hierarchy, as the scripts use it.</summary>
+        public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone((GameObject)(Object)original);
     }
 
     public sealed class GameObject : Object
@@ -100,7 +95,7 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>"/Name" finds a root object; "Name" any active object; "a/b" a path of names.</summary>
+        /// <summary>"/Name" finds an active root object by name; "Name" any active object.</summary>
         public static GameObject Find(string name) => Engine.Find(name);
 
         public static GameObject CreatePrimitive(PrimitiveType type)
@@ -147,7 +142,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal Func<bool> waitUntil;
         internal int steppedFrame;
         internal bool done;

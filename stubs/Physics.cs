@@ -57,29 +57,22 @@ namespace UnityEngine
         internal override Box WorldBox() => Box.Of(transform, center, size);
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-
-        internal override Box WorldBox() => Box.Of(transform, center, Vector3.one * radius * 2);
-    }
+    /// <summary>Radius 0.5: its bounding box is the unit box.</summary>
+    public class SphereCollider : Collider { }
 
     public class MeshCollider : Collider
     {
         public bool convex;
     }
 
+    /// <summary>Radius 0.5, height 2.</summary>
     public class CharacterController : Collider
     {
-        public float radius = 0.5f;
-        public float height = 2f;
-        public Vector3 center = Vector3.zero;
         [NonSerialized] bool grounded;
 
         public bool isGrounded => grounded;
 
-        internal override Box WorldBox() => Box.Of(transform, center, new Vector3(radius * 2, height, radius * 2));
+        internal override Box WorldBox() => Box.Of(transform, Vector3.zero, new Vector3(1, 2, 1));
 
         /// <summary>Moves axis by axis, stopping flush at solid colliders it did not already overlap.</summary>
         public void Move(Vector3 motion)
@@ -95,8 +88,6 @@ namespace UnityEngine
     {
         public Vector3 velocity = Vector3.zero;
         public float mass = 1f;
-        public bool useGravity = true;
-        public bool isKinematic;
         public bool freezeRotation;
 
         /// <summary>A force applied over one physics step, as ForceMode.Force.</summary>
@@ -150,8 +141,8 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             foreach (Rigidbody rb in Engine.objects.SelectMany(go => go.components).OfType<Rigidbody>().ToList())
             {
-                if (rb.destroyed || rb.isKinematic || !rb.gameObject.activeInHierarchy || dt == 0) continue;
-                if (rb.useGravity) rb.velocity += gravity * dt;
+                if (rb.destroyed || !rb.gameObject.activeInHierarchy || dt == 0) continue;
+                rb.velocity += gravity * dt;
                 Collider own = rb.GetComponents<Collider>().FirstOrDefault(c => c.Active && !c.isTrigger);
                 if (own == null) { rb.transform.position += rb.velocity * dt; continue; }
                 Vector3 wanted = rb.velocity * dt;

@@ -50,12 +50,20 @@ public static class Scenes
 
     static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
 
-    static GameObject Box(string name, Transform parent, Vector3 position, Vector3 scale, bool trigger = false)
+    static GameObject Box(string name, Transform parent = null, Vector3? position = null)
     {
-        GameObject go = Obj(name, parent, position, scale);
+        GameObject go = Obj(name, parent, position);
         Add<MeshRenderer>(go).sharedMaterial = Mat(name);
-        Add<BoxCollider>(go).isTrigger = trigger;
+        Add<BoxCollider>(go);
         return go;
+    }
+
+    static GameObject MainCamera()
+    {
+        GameObject cam = Obj("Main Camera");
+        cam.tag = "MainCamera";
+        Add<Camera>(cam);
+        return cam;
     }
 
     static Material Mat(string name) => new Material(Shader.Find("Standard")) { name = name };
@@ -140,9 +148,7 @@ public static class Scenes
         info.textNumRuns = Text<TextMeshPro>("NumRuns", "", info.playerInfo.transform);
         select.infoScreen = info.gameObject;
 
-        GameObject cam = Obj("Main Camera");
-        cam.tag = "MainCamera";
-        Add<Camera>(cam);
+        GameObject cam = MainCamera();
         LevelSelectCamera look = Add<LevelSelectCamera>(cam);
         look.target = player.transform;
         look.pivot = Obj("Pivot").transform;
@@ -195,9 +201,7 @@ public static class Scenes
         control.hoverCube = Obj("HoverCube");
         Add<MeshRenderer>(control.hoverCube);
 
-        GameObject cam = Obj("Main Camera");
-        cam.tag = "MainCamera";
-        Add<Camera>(cam);
+        GameObject cam = MainCamera();
         CameraController follow = Add<CameraController>(cam);
         follow.target = player.transform;
         follow.pivot = Obj("Pivot").transform;
@@ -226,17 +230,17 @@ public static class Scenes
 
         GroundController ground = Add<GroundController>(Obj("GroundController"));
         ground.tileGround = tile;
-        ground.sideHoleGround = Box("ModelGround", null, new Vector3(0, -20, 0), Vector3.one);
+        ground.sideHoleGround = Box("ModelGround", null, new Vector3(0, -20, 0));
         ground.sideHoleGround.GetComponent<BoxCollider>().size = new Vector3(1.4142f, 5, 1.4142f);
         Add<GroundScript>(ground.sideHoleGround);
         ground.player = player;
         ground.scoreController = score.gameObject;
 
         WallController walls = Add<WallController>(Obj("WallController"));
-        walls.wallTop = Box("WallTop", null, Vector3.zero, Vector3.one);
-        walls.wallBottom = Box("WallBottom", null, Vector3.zero, Vector3.one);
-        walls.wallLeft = Box("WallLeft", null, Vector3.zero, Vector3.one);
-        walls.wallRight = Box("WallRight", null, Vector3.zero, Vector3.one);
+        walls.wallTop = Box("WallTop");
+        walls.wallBottom = Box("WallBottom");
+        walls.wallLeft = Box("WallLeft");
+        walls.wallRight = Box("WallRight");
 
         spawnManager spawns = Add<spawnManager>(Obj("spawnManager"));
         scriptJumpProgContainer jumps = Add<scriptJumpProgContainer>(Obj("JumpProgContainer"));
@@ -279,7 +283,7 @@ public static class Scenes
     /// <summary>A 1-unit solid box; its child 0 is the trigger the player touches, reaching above the top face.</summary>
     static GameObject Tile()
     {
-        GameObject root = Box("tile", null, Vector3.zero, Vector3.one);
+        GameObject root = Box("tile");
         GameObject trigger = Obj("TileTrigger", root.transform, new Vector3(0, 0.6f, 0), new Vector3(0.95f, 0.3f, 0.95f));
         Add<BoxCollider>(trigger).isTrigger = true;
         tileGroundScript script = Add<tileGroundScript>(trigger);
@@ -343,8 +347,8 @@ public static class Scenes
     static GameObject Crusher()
     {
         obsScriptCrusher crusher = Add<obsScriptCrusher>(Obj("crusher"));
-        crusher.topCube = Box("TopCube", crusher.transform, Vector3.zero, Vector3.one);
-        crusher.bottomCube = Box("BottomCube", crusher.transform, Vector3.zero, Vector3.one);
+        crusher.topCube = Box("TopCube", crusher.transform);
+        crusher.bottomCube = Box("BottomCube", crusher.transform);
         crusher.topCube.tag = crusher.bottomCube.tag = "Crushable";
         crusher.topLasers = Obj("TopLasers", crusher.transform);
         crusher.bottomLasers = Obj("BottomLasers", crusher.transform);

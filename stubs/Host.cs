@@ -53,8 +53,8 @@ namespace UnityEngine
             else Input.held.Remove(key);
         }
 
-        public static KeyCode ParseKey(string name) =>
-            Enum.TryParse(name, true, out KeyCode key) ? key : Input.Parse(name);
+        /// <summary>A KeyCode name ("LeftArrow", "Space") or a one-character key ("w", "1").</summary>
+        public static KeyCode ParseKey(string name) => name.Length == 1 ? Input.Parse(name) : Enum.Parse<KeyCode>(name, true);
 
         /// <summary>"Mouse X", "Mouse Y" or "Mouse ScrollWheel"; held until changed.</summary>
         public static void SetAxis(string name, float value) => Input.axes[name] = value;

@@ -102,13 +102,12 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(type.ToString());
             go.AddComponent<MeshRenderer>();
-            if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
-            else go.AddComponent<BoxCollider>();
+            go.AddComponent<BoxCollider>();
             return go;
         }
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Cube }
 
     public class Component : Object
     {

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None, Space, Escape, LeftArrow, RightArrow,
+        Space, Escape, LeftArrow, RightArrow,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
@@ -35,18 +35,11 @@ namespace UnityEngine
             axes.Clear();
         }
 
-        /// <summary>Unity's key names: "space", "escape", "left", "a", "1", "[1]" …</summary>
+        /// <summary>Unity's key names as the scripts use them: "space", "a", "1".</summary>
         internal static KeyCode Parse(string name)
         {
-            switch (name.ToLowerInvariant())
-            {
-                case "space": return KeyCode.Space;
-                case "escape": return KeyCode.Escape;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-            }
+            if (name == "space") return KeyCode.Space;
             if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
-            if (name.Length == 3 && name[0] == '[' && char.IsDigit(name[1])) return KeyCode.Keypad0 + (name[1] - '0');
             if (name.Length == 1 && char.IsLetter(name[0])) return KeyCode.A + (char.ToUpperInvariant(name[0]) - 'A');
             throw new ArgumentException("Input Key named: " + name + " is unknown");
         }

@@ -65,7 +65,7 @@ public abstract class GameTest : IDisposable
     protected static string Text(string name) => GameObject.Find(name).GetComponent<TMP_Text>().text.Replace("\u200B", "");
     protected static Vector3 Player => GameObject.Find("/Player").transform.position;
     protected static void Near(Vector3 expected, Vector3 actual, float within = 1) =>
-        Assert.True(Vector3.Distance(expected, actual) < within, $"expected {expected}, got {actual}");
+        Assert.True((expected - actual).magnitude < within, $"expected {expected}, got {actual}");
     protected static PresetClass Preset => SettingsScript.Instance.currPreset;
     protected static float Var(VarsClass vars, string label) => vars.f.Find(x => x.label == label).value;
     protected static bool Flag(VarsClass vars, string label) => vars.b.Find(x => x.label == label).value;

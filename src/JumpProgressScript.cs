@@ -82,11 +82,11 @@ public class JumpProgressScript : MonoBehaviour
         // At full charge there is no charging block.
         if (completedJumps < maxNumJumps)
         {
-        progressBlocks[completedJumps].transform.localPosition = new Vector3(
-            progressBlocks[completedJumps].transform.localPosition.x,
-            progressHeight,
-            progressBlocks[completedJumps].transform.localPosition.z);
-        progressBlocks[completedJumps].GetComponent<MeshRenderer>().material = incompleteProgressMaterial;
+            progressBlocks[completedJumps].transform.localPosition = new Vector3(
+                progressBlocks[completedJumps].transform.localPosition.x,
+                progressHeight,
+                progressBlocks[completedJumps].transform.localPosition.z);
+            progressBlocks[completedJumps].GetComponent<MeshRenderer>().material = incompleteProgressMaterial;
         }
         for(int i = completedJumps + 1; i < maxNumJumps; i++)
         {

@@ -49,6 +49,7 @@ public class LoseController : MonoBehaviour
 
     public void PlayGame()
     {
+        this.enabled=false;
         StartCoroutine(ReloadPreset());
         StartCoroutine(LoadSceneTransition("sss"));
     }

@@ -197,6 +197,7 @@ public class JobTests : GameTest
         Assert.Equal("sss", Host.SceneName);
         Assert.Equal(0, Find<ScoreController>().currentPhase);
         Assert.Equal(10, Find<PlayerController>().moveSpeed);
+        Assert.Equal(0, Host.Errors);
         Lose();
         Run("click OpenOptions", "wait 70");
         Assert.Equal("levelSelect", Host.SceneName);

@@ -46,8 +46,8 @@ public class GroundController : MonoBehaviour
         if(groundMode == "tiles") {
             // Centres the grid on the origin. For example, tileSize 4 and numTiles 5 give xstart
             // 8, so tiles sit at -8, -4, 0, 4 and 8.
-            int xstart = (tileSize*(numTiles-1))/2; //sets the starting value of the looping creation process so proper tiles size still slots inside the world size
-            int zstart = (tileSize * (numTiles - 1)) / 2;
+            float xstart = (tileSize*(numTiles-1))/2f; //sets the starting value of the looping creation process so proper tiles size still slots inside the world size
+            float zstart = (tileSize * (numTiles - 1)) / 2f;
             for (int x = 0; x<numTiles; x++)
             {
                 for (int z = 0; z<numTiles; z++) {

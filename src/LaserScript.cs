@@ -29,9 +29,8 @@ public class LaserScript : MonoBehaviour
             
         }
         else {
-            // With no hit, the end point is a direction scaled by 5000 rather than a point offset
-            // from this object's position.
-            lr.SetPosition(1, transform.forward * 5000);
+            // With no hit, the end point is 5000 units ahead of this object.
+            lr.SetPosition(1, transform.position + transform.forward * 5000);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using TMPro;
@@ -139,8 +140,8 @@ public class MainMenuScript : MonoBehaviour
             var split = lines[i].Split(","[0]);
            
             
-            // An empty line throws here, because index[0] needs at least one character.
-            if(index[0] == '{') continue;
+            // Empty lines, such as the one after a trailing newline, are skipped.
+            if(index.Length == 0 || index[0] == '{') continue;
             if(index[0] == '}') {type++; 
                 continue;
             }
@@ -164,7 +165,7 @@ public class MainMenuScript : MonoBehaviour
                     case 0:
                         break;
                     case 1:
-                        SettingsScript.Instance.Vars[split[0]] = float.Parse(split[1]);
+                        SettingsScript.Instance.Vars[split[0]] = float.Parse(split[1], CultureInfo.InvariantCulture);
                         break;
                     case 2:
                         SettingsScript.Instance.Vars[split[0]] = bool.Parse(split[1]);
@@ -181,7 +182,7 @@ public class MainMenuScript : MonoBehaviour
                         SettingsScript.Instance.Vars.Add(split[0], int.Parse(split[1]));
                         break;
                     case 1:
-                        SettingsScript.Instance.Vars.Add(split[0], float.Parse(split[1]));
+                        SettingsScript.Instance.Vars.Add(split[0], float.Parse(split[1], CultureInfo.InvariantCulture));
                         break;
                     case 2:
                         SettingsScript.Instance.Vars.Add(split[0], bool.Parse(split[1]));

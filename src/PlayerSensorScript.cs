@@ -23,6 +23,9 @@ public class PlayerSensorScript : MonoBehaviour
         // while the player turns.
         transform.rotation = iniRot;
         transform.position = transform.parent.position + iniPos;
+        // A crushable destroyed or deactivated inside the trigger sends no exit, so it is dropped here.
+        currentCollisions.RemoveAll(x => x == null || !x.activeInHierarchy);
+        hit = currentCollisions.Count > 0 ? true : false;
     }
 
     private void OnTriggerEnter(Collider col)

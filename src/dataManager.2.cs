@@ -389,8 +389,11 @@ public class dataManager : MonoBehaviour {
       XmlSerializer serializer = new XmlSerializer(typeof(SaveDataClass));
       FileStream stream = new FileStream(playerDataFile, FileMode.Open);
 
-      activeSave = serializer.Deserialize(stream) as SaveDataClass;
-      stream.Close();
+      try {
+        activeSave = serializer.Deserialize(stream) as SaveDataClass;
+      } finally {
+        stream.Close();
+      }
       Debug.LogFormat("\tFile found, loaded (version {0})", activeSave.versionNumber);
 
 

@@ -38,8 +38,8 @@ public class levelSelectInfoScreen : MonoBehaviour
   void Update()
   {
     Vector3 r = transform.eulerAngles;
-    r.y += (Camera.main.transform.eulerAngles.y - r.y) * 0.2f * Time.deltaTime * 60.0f;
-    r.z += (Camera.main.transform.eulerAngles.z - r.z) * 0.2f * Time.deltaTime * 60.0f;
+    r.y += Mathf.DeltaAngle(r.y, Camera.main.transform.eulerAngles.y) * 0.2f * Time.deltaTime * 60.0f;
+    r.z += Mathf.DeltaAngle(r.z, Camera.main.transform.eulerAngles.z) * 0.2f * Time.deltaTime * 60.0f;
     transform.eulerAngles = r;
 
     Vector3 k = new Vector3(1, 1, 1);

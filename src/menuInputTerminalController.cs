@@ -35,12 +35,12 @@ public class menuInputTerminalController : MonoBehaviour
             Debug.LogFormat("command: {0}",str);
             if (comps.Length > 1)
             {
-                // The preset name is everything after "load ", spaces included; a lone "load" has
-                // one component and is ignored.
-                if (str.StartsWith("load "))
+                // Leading spaces, as after "; ", are skipped. The preset name is everything after
+                // "load ", spaces included; a lone "load" has one component and is ignored.
+                if (str.TrimStart().StartsWith("load "))
                 {
-                    Debug.LogFormat("loading the preset: {0}", str.Remove(0,5));
-                    MainMenu.GetComponent<MainMenuScript>().loadPreset(str.Remove(0,5));
+                    Debug.LogFormat("loading the preset: {0}", str.TrimStart().Remove(0,5));
+                    MainMenu.GetComponent<MainMenuScript>().loadPreset(str.TrimStart().Remove(0,5));
                 }
                 else if (comps.Length == 2)
                 {

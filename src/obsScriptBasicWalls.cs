@@ -98,9 +98,9 @@ public class obsScriptBasicWalls : MonoBehaviour
             obstacle.GetComponent<MeshRenderer>().shadowCastingMode = ShadowCastingMode.Off;
         }
         obstacle.transform.localPosition = new Vector3(0, 0, 0);
-        // Collider is added to this object, not the cube, so it moves with the wall; in Start it
-        // is added twice, once per PhaseStart.
-        obsCollider = gameObject.AddComponent<BoxCollider>();
+        // Collider is added to this object, not the cube, so it moves with the wall; it is added
+        // once and reused by later PhaseStart calls.
+        if (obsCollider == null) obsCollider = gameObject.AddComponent<BoxCollider>();
         
         obsCollider.center = new Vector3(0, 0.1f, 0);
         obsCollider.isTrigger = true;
@@ -136,7 +136,7 @@ public class obsScriptBasicWalls : MonoBehaviour
                 offset *= -1;
             }
             obstacle.transform.localScale = new Vector3(bounds, height, worldSize);
-            obstacle.transform.localPosition = new Vector3(offset, 0, 0);
+            obstacle.transform.localPosition = new Vector3(0, 0, offset);
         }
     }
 

@@ -141,6 +141,7 @@ public class obsScriptCrusher : MonoBehaviour
         LineRenderer lr = myLine.GetComponent<LineRenderer>();
         // Lasers outlive the crusher at 10 s unless destroyed with it as children.
         lr.material = new Material(Shader.Find("Particles/Standard Surface"));
+        Destroy(lr.material, duration);
         lr.useWorldSpace = false;
         lr.SetColors(color, color);
         lr.SetWidth(.2f, .2f);

@@ -106,11 +106,12 @@ public class obsScriptGrowBomb : MonoBehaviour
         
     }
 
-    public void OnTriggerEnter(Collider col)
+    public void OnTriggerStay(Collider col)
     {
         if (col.name == "Player")
         {
-            // Only a landed bomb in its exploding phase kills; the rising phase is harmless.
+            // Only a landed bomb in its exploding phase kills, also a player already inside when it
+            // starts; the rising phase is harmless.
             if (meshCol != null)
             {
                 if (mode == 1)

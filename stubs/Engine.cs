@@ -157,6 +157,7 @@ namespace UnityEngine
                 c.destroyed = true;
                 c.go.components.Remove(c);
             }
+            else obj.destroyed = true;
         }
 
         // ─── Coroutines and Invoke ─────────────────────────────────────────────

@@ -49,6 +49,8 @@ public class JobTests : GameTest
         Assert.Equal("Bombs", Text("LevelTitle"));
         Assert.StartsWith("Collect orbs", Text("LevelDescription"));
         Assert.Equal(new[] { "MarkerNegZ" }, Markers());
+        Run("mouse -1 0 0", "wait 3", "mouse 0 0 0");
+        Assert.InRange(GameObject.Find("InfoScreen").transform.eulerAngles.y, 340, 360);
     }
 
     [Fact]

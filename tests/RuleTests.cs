@@ -1,5 +1,6 @@
 // The rules the jobs rest on, each path once.
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -76,9 +77,24 @@ public class RuleTests : GameTest
         Run("type playerMoveSpeed fast;playerTeleport 1;nosuch 3;tileSize 4 5");
         Assert.Equal((2.5f, false, 4f), ((float)vars["playerMoveSpeed"], (bool)vars["playerTeleport"], (float)vars["tileSize"]));
         Assert.False(vars.Contains("nosuch"));
-        Run("type load preset2");
+        Run("type playerTeleport true; load preset2");
         Assert.Equal("Current Preset: 2", Text("CurrentPreset"));
         Assert.Equal((7f, 10f, true), ((float)vars["numberOfTiles"], (float)vars["playerMoveSpeed"], (bool)vars["enableFallingTiles"]));
+        Assert.Equal(0, Host.Errors);
+    }
+
+    [Fact]
+    public void PresetFilesReadPointDecimalsInAnyCultureAndSkipEmptyLines()
+    {
+        Play();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Run("press Escape", "wait 1"); }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(0.5f, SettingsScript.Instance.Vars["scoreArea"]);
+        Find<MainMenuScript>().filePreset1 = new TextAsset(Bundled("preset1.txt") + "\n");
+        Run("type load preset1");
+        Assert.Equal("Current Preset: 1", Text("CurrentPreset"));
         Assert.Equal(0, Host.Errors);
     }
 
@@ -152,5 +168,32 @@ public class RuleTests : GameTest
         Assert.True(modes.Length > 15);
         Assert.Equal(4, modes.Distinct().Count());
         Assert.All(modes.Zip(modes.Skip(1)), pair => Assert.NotEqual((pair.First + 2) % 4, pair.Second));
+    }
+
+    [Fact]
+    public void ASideWallRebuiltAtAPhaseChangeStillTrailsItsFront()
+    {
+        Presets("{\"label\": \"limitedMode\", \"value\": -1}", "{\"label\": \"limitedMode\", \"value\": 1}");
+        Play();
+        ScoreController score = Find<ScoreController>();
+        Until(() => score.currentPhase == 1);
+        Run("wait 2");
+        obsScriptBasicWalls wall = All<obsScriptBasicWalls>().First();
+        Near(wall.transform.position - new Vector3(1, 0, 0), wall.obstacle.transform.position, 0.01f);
+    }
+
+    [Fact]
+    public void AGrowBombKillsAPlayerAlreadyInsideWhenItExplodes()
+    {
+        Play("DW");
+        obsScriptGrowBomb bomb = null;
+        Until(() => (bomb = All<obsScriptGrowBomb>().FirstOrDefault(b => b.meshCol != null)) != null);
+        Assert.Equal(0, bomb.mode);
+        GameObject.Find("/Player").transform.position = new Vector3(bomb.transform.position.x, Player.y, bomb.transform.position.z);
+        Run("wait 1");
+        Assert.Equal(1, Time.timeScale);
+        Until(() => bomb.mode == 1);
+        Run("wait 2");
+        Assert.Equal(0, Time.timeScale);
     }
 }

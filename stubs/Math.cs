@@ -146,7 +146,7 @@ namespace UnityEngine
             }
         }
 
-        static float Wrap(float a)
+        internal static float Wrap(float a)
         {
             a %= 360f;
             if (a < 0) a += 360f;
@@ -178,13 +178,7 @@ namespace UnityEngine
         public static float Floor(float f) => (float)Math.Floor(f);
         public static float Sin(float f) => (float)Math.Sin(f);
         /// <summary>The shortest signed turn from current to target, in -180..180 degrees.</summary>
-        public static float DeltaAngle(float current, float target)
-        {
-            float d = (target - current) % 360f;
-            if (d > 180f) d -= 360f;
-            if (d <= -180f) d += 360f;
-            return d;
-        }
+        public static float DeltaAngle(float current, float target) => Quaternion.Wrap(target - current + 180f) - 180f;
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
     }

@@ -136,13 +136,13 @@ public class MainMenuScript : MonoBehaviour
 
         for(int i = 0; i < lines.Length; i++) {
             
-            var index = lines[i];
+            var line = lines[i];
             var split = lines[i].Split(","[0]);
            
             
             // Empty lines, such as the one after a trailing newline, are skipped.
-            if(index.Length == 0 || index[0] == '{') continue;
-            if(index[0] == '}') {type++; 
+            if(line.Length == 0 || line[0] == '{') continue;
+            if(line[0] == '}') {type++; 
                 continue;
             }
             if (type == 0 ) {

@@ -49,13 +49,13 @@ public class ObstacleController : MonoBehaviour
 
     // Update is called once per frame
     void Update()
-    {   Vector3 temp = transform.position;
+    {   Vector3 oldPos = transform.position;
         //move the box
         transform.Translate(Vector3.forward * Time.deltaTime * moveSpeed);
 
         // The test uses the position from before this frame's move, so removal happens one frame
         // after the box crosses the edge.
-        if (temp.x > 10 || temp.x < -10 || temp.z > 10 || temp.z < -10)   //cube gets despawned after leaving the playing area
+        if (oldPos.x > 10 || oldPos.x < -10 || oldPos.z > 10 || oldPos.z < -10)   //cube gets despawned after leaving the playing area
         {
             Destroy(gameObject);
         }

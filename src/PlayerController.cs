@@ -49,7 +49,7 @@ public class PlayerController : MonoBehaviour
     public bool crabWalk;
     public bool collToggle;
     public bool remap;
-    private bool playerInput;
+    private bool hasHitGround;
 
     public void pullVars()
     {
@@ -110,9 +110,9 @@ public class PlayerController : MonoBehaviour
 
         // Fires the ground event only once per controller instance, the first time the player
         // drops below y 2.
-        if (transform.position.y < 2 && !playerInput)
+        if (transform.position.y < 2 && !hasHitGround)
         {
-            playerInput = true;
+            hasHitGround = true;
             eventManager.onPlayerHitGround.Invoke();
         }
 

@@ -261,9 +261,9 @@ public class SettingsScript : MonoBehaviour
         defaultSpawnObjects.Clear();
         // Assumes the first preset holds the defaults; a name repeated among its spawns makes Add
         // throw.
-        foreach (SpawnObjectElement presets in dataManager.Instance.presetObject.presets[0].spawns)
+        foreach (SpawnObjectElement spawn in dataManager.Instance.presetObject.presets[0].spawns)
         {
-            defaultSpawnObjects.Add(presets.name, presets);
+            defaultSpawnObjects.Add(spawn.name, spawn);
         }
 
         Debug.Log(defaultSpawnObjects["basicWalls"].name);

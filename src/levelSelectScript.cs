@@ -93,35 +93,34 @@ public class levelSelectScript : MonoBehaviour
 
     //"magnification"
     int k = 1;
-    // Arrival is tested per axis on whole-unit rounding; k=1 means no finer scale. The names
-    // left/up/right are not directions.
-    bool left = ((Mathf.Round(transform.position.x * k) / k) == Mathf.Round(points[current].location.x));
-    bool up = ((Mathf.Round(transform.position.y * k) / k) == Mathf.Round(points[current].location.y));
-    bool right = ((Mathf.Round(transform.position.z * k) / k) == Mathf.Round(points[current].location.z));
+    // Arrival is tested per axis on whole-unit rounding; k=1 means no finer scale.
+    bool atX = ((Mathf.Round(transform.position.x * k) / k) == Mathf.Round(points[current].location.x));
+    bool atY = ((Mathf.Round(transform.position.y * k) / k) == Mathf.Round(points[current].location.y));
+    bool atZ = ((Mathf.Round(transform.position.z * k) / k) == Mathf.Round(points[current].location.z));
 
-    bool js = Input.GetKey(dataManager.Instance.controlsDict["keyLeft"]);
-    bool ks = Input.GetKey(dataManager.Instance.controlsDict["keyRight"]);
-    bool ls = Input.GetKey(dataManager.Instance.controlsDict["keyUp"]);
-    bool rs = Input.GetKey(dataManager.Instance.controlsDict["keyDown"]);
+    bool leftKey = Input.GetKey(dataManager.Instance.controlsDict["keyLeft"]);
+    bool rightKey = Input.GetKey(dataManager.Instance.controlsDict["keyRight"]);
+    bool upKey = Input.GetKey(dataManager.Instance.controlsDict["keyUp"]);
+    bool downKey = Input.GetKey(dataManager.Instance.controlsDict["keyDown"]);
 
     //When the camera faces the other way, the directions are mirrored
     if (Mathf.Abs(camera.transform.rotation.y) < 0.7071f) {
       marker.transform.rotation = transform.rotation;
       marker.transform.localScale = new Vector3(1, 1, 1);
     } else {
-      (ls, rs) = swap(ls, rs);
-      (js, ks) = swap(js, ks);
+      (upKey, downKey) = swap(upKey, downKey);
+      (leftKey, rightKey) = swap(leftKey, rightKey);
       marker.transform.rotation = transform.rotation;
       marker.transform.localScale = new Vector3(-1, 1, -1);
     }
 
     // Input is read only once the marker has reached the point, so a move can't be cut off midway.
-    if (left & up & right) {                        //If the player is within a grid tile
+    if (atX & atY & atZ) {                          //If the player is within a grid tile
       bool skip = false;
       // paths order is [0]=+Z/up, [1]=left, [2]=down, [3]=right. A 0 means no path, so JSON point
       // index 0 can never be a path target. Keys held together chain moves, because each check
       // reads the already-updated current.
-      if (js && dataManager.Instance.worldObject.points[current].paths[1] != 0) {
+      if (leftKey && dataManager.Instance.worldObject.points[current].paths[1] != 0) {
         skip = true;
         current = lookup[dataManager.Instance.worldObject.points[current].paths[1]];
         // Compares a raw pointIndex with the list position current, unlike the lookup-based check
@@ -132,7 +131,7 @@ public class levelSelectScript : MonoBehaviour
           this.onLevel = false;                                                       //Player not on level point
         }
       }
-      if (ks && dataManager.Instance.worldObject.points[current].paths[3] != 0) {
+      if (rightKey && dataManager.Instance.worldObject.points[current].paths[3] != 0) {
         skip = true;
         current = lookup[dataManager.Instance.worldObject.points[current].paths[3]];
         if (levels.Exists(x => x.pointIndex == current)) {                           //If a point in the current level properties list has the same pointIndex as the player's current point
@@ -141,7 +140,7 @@ public class levelSelectScript : MonoBehaviour
           this.onLevel = false;
         }
       }
-      if (ls && dataManager.Instance.worldObject.points[current].paths[0] != 0) {
+      if (upKey && dataManager.Instance.worldObject.points[current].paths[0] != 0) {
         skip = true;
         current = lookup[dataManager.Instance.worldObject.points[current].paths[0]];
         if (levels.Exists(x => x.pointIndex == current)) {                           //If a point in the current level properties list has the same pointIndex as the player's current point
@@ -150,7 +149,7 @@ public class levelSelectScript : MonoBehaviour
           this.onLevel = false;
         }
       }
-      if (rs && dataManager.Instance.worldObject.points[current].paths[2] != 0) {
+      if (downKey && dataManager.Instance.worldObject.points[current].paths[2] != 0) {
         skip = true;
         current = lookup[dataManager.Instance.worldObject.points[current].paths[2]];
         if (levels.Exists(x => x.pointIndex == current)) {                           //If a point in the current level properties list has the same pointIndex as the player's current point

@@ -13,25 +13,25 @@ public class menuInputTerminalController : MonoBehaviour
 
     public void submitTerminal()
     {
-        string tout = terminalInputField.GetComponent<TextMeshProUGUI>().text;
+        string terminalText = terminalInputField.GetComponent<TextMeshProUGUI>().text;
         GetComponent<TMP_InputField>().text = "";
-        Debug.Log(tout);
+        Debug.Log(terminalText);
         // Newlines become spaces so a multi-line entry splits only on ';'; "a 1;b 2" runs two
         // commands in order.
-        foreach (string str in tout.Replace('\n',' ').Replace('\r',' ').Split(';'))
+        foreach (string str in terminalText.Replace('\n',' ').Replace('\r',' ').Split(';'))
         {
             // Repeated spaces give empty parts, which are dropped so "speed   2" still yields
             // exactly two components.
             string[] comps = str.Split(' ');
-            List<string> arg2 = new List<string>();
+            List<string> nonEmptyComps = new List<string>();
             foreach (var s in comps)
             {
                 if (!string.IsNullOrEmpty(s))
                 {
-                    arg2.Add(s);
+                    nonEmptyComps.Add(s);
                 }
             }
-            comps = arg2.ToArray();
+            comps = nonEmptyComps.ToArray();
             Debug.LogFormat("command: {0}",str);
             if (comps.Length > 1)
             {

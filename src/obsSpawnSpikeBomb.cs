@@ -43,10 +43,10 @@ public class obsSpawnSpikeBomb : MonoBehaviour
             if (spawnEnabled)
             {
                 //SPAWN CODE
-                float tempWorldSize = worldSize / 2;
+                float halfWorldSize = worldSize / 2;
                 GameObject currObs = Instantiate(spikeBomb);
-                float x = Random.Range(tempWorldSize * (-0.8f), tempWorldSize * (0.8f));
-                float z = Random.Range(tempWorldSize * (-0.8f), tempWorldSize * (0.8f));
+                float x = Random.Range(halfWorldSize * (-0.8f), halfWorldSize * (0.8f));
+                float z = Random.Range(halfWorldSize * (-0.8f), halfWorldSize * (0.8f));
                 currObs.transform.position = new Vector3(x, 0f, z);
                 if (orbPickup)
                 {

@@ -34,8 +34,8 @@ public class DropIndicatorScript : MonoBehaviour
     {
         // Each frame closes a share of the remaining gap, so growth is fast at first and then
         // slows, approaching endScale without reaching it.
-        cylinderX.transform.localScale += new Vector3(0,(endScale - (float)cylinderX.transform.localScale.y) * Time.deltaTime ,0);
-        cylinderZ.transform.localScale += new Vector3(0, (endScale - (float)cylinderZ.transform.localScale.y) * Time.deltaTime, 0);        //only scales y parameter to match boulder, same for indicator right above the boulder 
+        cylinderX.transform.localScale += new Vector3(0,(endScale - cylinderX.transform.localScale.y) * Time.deltaTime ,0);
+        cylinderZ.transform.localScale += new Vector3(0, (endScale - cylinderZ.transform.localScale.y) * Time.deltaTime, 0);        //only scales y parameter to match boulder, same for indicator right above the boulder 
 
         // The boulder must be assigned and must eventually fall to y <= 0, or this indicator never
         // goes away.

@@ -62,7 +62,7 @@ public class GroundController : MonoBehaviour
             }
         }
         else if(groundMode == "model") {
-            sideHoleGround.transform.position = new Vector3(0, 0, 0);
+            sideHoleGround.transform.position = Vector3.zero;
         }
         
     }
@@ -85,19 +85,18 @@ public class GroundController : MonoBehaviour
    /// tiles.
    /// </summary>
    public void allTilesTouched(){
-       float respawnvar = respawnProb;
         scoreController.GetComponent<ScoreController>().rawScore++;
         touchCount = 0;
         // Tiles within 1.1 tile widths of the player, measured on x and z, are always re-armed so
         // the ground under the player stays.
-        float proximity = (float)tileSize * 1.1f;
+        float proximity = tileSize * 1.1f;
         for (int i = 0; i < transform.childCount; i++) {
             GameObject tempTile = transform.GetChild(i).GetChild(0).gameObject;
             float xzdist = Vector2.Distance(new Vector2(player.transform.position.x,player.transform.position.z), new Vector2(tempTile.transform.position.x,tempTile.transform.position.z));
             
             // A tile is re-armed with probability respawnProb. A value of 1 re-arms every tile and
             // 0 re-arms only the tiles near the player.
-            if (Random.value > (1.0f - respawnvar) || xzdist < proximity) { //prevents random "disappearing tiles"
+            if (Random.value > (1.0f - respawnProb) || xzdist < proximity) { //prevents random "disappearing tiles"
                 tempTile.GetComponent<tileGroundScript>().ResetPlayerTouch();
             }
             else {

@@ -159,7 +159,7 @@ public class PlayerController : MonoBehaviour
         {
             GameObject proj = Instantiate(projectile);
             proj.transform.parent = projectileContainer.transform;
-            proj.transform.position = transform.position + new Vector3(0, 1, 0);
+            proj.transform.position = transform.position + Vector3.up;
         }
 
         // Status 2 means grounded since the last jump; charges refill one at a time, each after
@@ -239,7 +239,7 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void playerLost()
     {
-        SettingsScript.Instance.Vars["finalScore"] = (float)scoreController.GetComponent<ScoreController>().rawScore;
+        SettingsScript.Instance.Vars["finalScore"] = scoreController.GetComponent<ScoreController>().rawScore;
         Time.timeScale = 0;
         StartCoroutine(camera.GetComponent<CameraController>().PauseCamera());
     }

@@ -110,11 +110,11 @@ public class ScoreController : MonoBehaviour
                 if (scoreArea.playerInside) rawScore += Time.deltaTime;
             }
 
-            topText.GetComponent<TMPro.TextMeshPro>().text = rawScore.ToString("F2"); ; //viewing time in two decimal places
-            bottomText.GetComponent<TMPro.TextMeshPro>().text = rawScore.ToString("F2"); ; //viewing time in two decimal places
-            leftText.GetComponent<TMPro.TextMeshPro>().text = rawScore.ToString("F2"); ; //viewing time in two decimal places
-            rightText.GetComponent<TMPro.TextMeshPro>().text = rawScore.ToString("F2"); ; //viewing time in two decimal places
-            scoreGUI.text = rawScore.ToString("F2"); ;
+            topText.GetComponent<TMPro.TextMeshPro>().text = rawScore.ToString("F2"); //viewing time in two decimal places
+            bottomText.GetComponent<TMPro.TextMeshPro>().text = rawScore.ToString("F2"); //viewing time in two decimal places
+            leftText.GetComponent<TMPro.TextMeshPro>().text = rawScore.ToString("F2"); //viewing time in two decimal places
+            rightText.GetComponent<TMPro.TextMeshPro>().text = rawScore.ToString("F2"); //viewing time in two decimal places
+            scoreGUI.text = rawScore.ToString("F2");
         }
 
         // A duration of -1 makes the phase last forever. Example: start 10, duration 5, so the

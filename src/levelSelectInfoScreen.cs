@@ -42,10 +42,9 @@ public class levelSelectInfoScreen : MonoBehaviour
     r.z += Mathf.DeltaAngle(r.z, Camera.main.transform.eulerAngles.z) * 0.2f * Time.deltaTime * 60.0f;
     transform.eulerAngles = r;
 
-    Vector3 k = new Vector3(1, 1, 1);
     // Grows back toward unit scale after UpdateText collapses X and Z to 0, which makes the text
     // pop in.
-    transform.localScale += (k - transform.localScale) * 0.2f * Time.deltaTime * 60.0f;
+    transform.localScale += (Vector3.one - transform.localScale) * 0.2f * Time.deltaTime * 60.0f;
   }
 
   /// <summary>

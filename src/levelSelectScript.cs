@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using System.Linq; //new
+using System.Linq;
 using System;
 using TMPro;
 
@@ -106,7 +106,7 @@ public class levelSelectScript : MonoBehaviour
     //When the camera faces the other way, the directions are mirrored
     if (Mathf.Abs(camera.transform.rotation.y) < 0.7071f) {
       marker.transform.rotation = transform.rotation;
-      marker.transform.localScale = new Vector3(1, 1, 1);
+      marker.transform.localScale = Vector3.one;
     } else {
       (upKey, downKey) = swap(upKey, downKey);
       (leftKey, rightKey) = swap(leftKey, rightKey);

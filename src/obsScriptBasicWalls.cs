@@ -97,7 +97,7 @@ public class obsScriptBasicWalls : MonoBehaviour
         if (castShadows == false) {
             obstacle.GetComponent<MeshRenderer>().shadowCastingMode = ShadowCastingMode.Off;
         }
-        obstacle.transform.localPosition = new Vector3(0, 0, 0);
+        obstacle.transform.localPosition = Vector3.zero;
         // Collider is added to this object, not the cube, so it moves with the wall; it is added
         // once and reused by later PhaseStart calls.
         if (obsCollider == null) obsCollider = gameObject.AddComponent<BoxCollider>();

@@ -136,7 +136,7 @@ public class obsScriptCrusher : MonoBehaviour
     {
         GameObject myLine = new GameObject();
         myLine.transform.parent = parentObj.transform;
-        myLine.transform.localPosition = new Vector3(0,0,0);
+        myLine.transform.localPosition = Vector3.zero;
         myLine.AddComponent<LineRenderer>();
         LineRenderer lr = myLine.GetComponent<LineRenderer>();
         // Lasers outlive the crusher at 10 s unless destroyed with it as children.

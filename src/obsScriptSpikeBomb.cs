@@ -34,9 +34,9 @@ public class obsScriptSpikeBomb : MonoBehaviour
     /// </summary>
     public void pullVars()
     {
-        startDelay = classInfo.vars.f.Find((FloatElement x) => x.label == "startDelay").value;
-        activeDelay = classInfo.vars.f.Find((FloatElement x) => x.label == "activeDelay").value;
-        sizeScale = classInfo.vars.f.Find((FloatElement x) => x.label == "sizeScale").value;
+        startDelay = classInfo.vars.f.Find(x => x.label == "startDelay").value;
+        activeDelay = classInfo.vars.f.Find(x => x.label == "activeDelay").value;
+        sizeScale = classInfo.vars.f.Find(x => x.label == "sizeScale").value;
     }
 
     // Start is called before the first frame update
@@ -49,7 +49,7 @@ public class obsScriptSpikeBomb : MonoBehaviour
         mode = 0;
         // Only x and z are scaled, so sizeScale widens the footprint without changing height.
         transform.localScale = new Vector3(sizeScale * transform.localScale.x, transform.localScale.y, sizeScale * transform.localScale.z);
-        targetBarLocation = new Vector3(0,0,0);
+        targetBarLocation = Vector3.zero;
     }
 
     // Update is called once per frame

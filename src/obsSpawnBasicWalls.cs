@@ -22,9 +22,9 @@ public class obsSpawnBasicWalls : MonoBehaviour
     void Start()
     {
         obstacle = (GameObject)Resources.Load("basicWalls");
-        spawnDelay = classInfo.vars.f.Find((FloatElement x) => x.label == "timer").value;
-        delayInitial = classInfo.vars.f.Find((FloatElement x) => x.label == "delayInitial").value;
-        spawnEnabled = classInfo.vars.b.Find((BoolElement x) => x.label == "enabled").value;
+        spawnDelay = classInfo.vars.f.Find(x => x.label == "timer").value;
+        delayInitial = classInfo.vars.f.Find(x => x.label == "delayInitial").value;
+        spawnEnabled = classInfo.vars.b.Find(x => x.label == "enabled").value;
         timeRem = delayInitial;
     }
 

@@ -19,9 +19,9 @@ public class obsSpawnCrusher : MonoBehaviour
     {
         crusher = (GameObject)Resources.Load("crusher");
         worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
-        spawnEnabled = classInfo.vars.b.Find((BoolElement x) => x.label == "enabled").value;
-        delayInitial = classInfo.vars.f.Find((FloatElement x) => x.label == "delayInitial").value;
-        spawnTime = classInfo.vars.f.Find((FloatElement x) => x.label == "timer").value;
+        spawnEnabled = classInfo.vars.b.Find(x => x.label == "enabled").value;
+        delayInitial = classInfo.vars.f.Find(x => x.label == "delayInitial").value;
+        spawnTime = classInfo.vars.f.Find(x => x.label == "timer").value;
         timeRem = delayInitial;
     }
 

@@ -22,12 +22,12 @@ public class obsSpawnGrowBomb : MonoBehaviour
     {
         obstacle = (GameObject)Resources.Load("growBomb");
         worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
-        spawnTimer = classInfo.vars.f.Find((FloatElement x) => x.label == "timer").value;
+        spawnTimer = classInfo.vars.f.Find(x => x.label == "timer").value;
         // numPerCluster is stored as a float and truncated here.
-        numPerCluster = (int)classInfo.vars.f.Find((FloatElement x) => x.label == "numPerCluster").value;
-        offset = classInfo.vars.f.Find((FloatElement x) => x.label == "maxOffset").value;
-        delayInitial = classInfo.vars.f.Find((FloatElement x) => x.label == "delayInitial").value;
-        spawnEnabled = classInfo.vars.b.Find((BoolElement x) => x.label == "enabled").value;
+        numPerCluster = (int)classInfo.vars.f.Find(x => x.label == "numPerCluster").value;
+        offset = classInfo.vars.f.Find(x => x.label == "maxOffset").value;
+        delayInitial = classInfo.vars.f.Find(x => x.label == "delayInitial").value;
+        spawnEnabled = classInfo.vars.b.Find(x => x.label == "enabled").value;
         timeRem = delayInitial;
     }
 

@@ -25,11 +25,11 @@ public class obsSpawnSpikeBomb : MonoBehaviour
         // This value is overwritten by the timer read a few lines below.
         spawnTime = 1000;
         this.enabled = true;
-        delayInitial = classInfo.vars.f.Find((FloatElement x) => x.label == "delayInitial").value;
-        spawnTime = classInfo.vars.f.Find((FloatElement x) => x.label == "timer").value;
+        delayInitial = classInfo.vars.f.Find(x => x.label == "delayInitial").value;
+        spawnTime = classInfo.vars.f.Find(x => x.label == "timer").value;
         worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
-        spawnEnabled = classInfo.vars.b.Find((BoolElement x) => x.label == "enabled").value;
-        orbPickup = classInfo.vars.b.Find((BoolElement x) => x.label == "orbPickup").value;
+        spawnEnabled = classInfo.vars.b.Find(x => x.label == "enabled").value;
+        orbPickup = classInfo.vars.b.Find(x => x.label == "orbPickup").value;
         timeRem = delayInitial;
     }
 

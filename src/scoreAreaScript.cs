@@ -15,7 +15,7 @@ public class scoreAreaScript : MonoBehaviour
     {
         playerInside = false;
         float worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
-        float scoreArea = SettingsScript.Instance.currPreset.vars.f.Find((FloatElement x) => x.label == "scoreArea").value;
+        float scoreArea = SettingsScript.Instance.currPreset.vars.f.Find(x => x.label == "scoreArea").value;
         scoreMode = (string)SettingsScript.Instance.GetCalculation("scoreMode");
         Debug.LogFormat("MODE: {0}",scoreMode);
         worldSize *= scoreArea;

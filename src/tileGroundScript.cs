@@ -28,10 +28,10 @@ public class tileGroundScript : MonoBehaviour
     public void pullVars()
     {
         scoreMode = SettingsScript.Instance.currPreset.GetPhaseMode();
-        tileSize = SettingsScript.Instance.currPreset.vars.f.Find((FloatElement x) => x.label == "tileSize").value;
-        delayBeforeDrop = SettingsScript.Instance.currPreset.vars.f.Find((FloatElement x) => x.label == "tileFallDelay").value;
-        delayDropTime = SettingsScript.Instance.currPreset.vars.f.Find((FloatElement x) => x.label == "tileSpawnDelay").value;
-        fallingTiles = SettingsScript.Instance.currPreset.vars.b.Find((BoolElement x) => x.label == "enableFallingTiles").value;
+        tileSize = SettingsScript.Instance.currPreset.vars.f.Find(x => x.label == "tileSize").value;
+        delayBeforeDrop = SettingsScript.Instance.currPreset.vars.f.Find(x => x.label == "tileFallDelay").value;
+        delayDropTime = SettingsScript.Instance.currPreset.vars.f.Find(x => x.label == "tileSpawnDelay").value;
+        fallingTiles = SettingsScript.Instance.currPreset.vars.b.Find(x => x.label == "enableFallingTiles").value;
     }
 
     // Start is called before the first frame update
@@ -52,7 +52,7 @@ public class tileGroundScript : MonoBehaviour
                 currentDelay -= Time.deltaTime;
                 // The indicator grows from 0 to 1 as the drop nears; with a delay of 2, 0.5 s left
                 // gives 0.75.
-                float per = 1 - ((currentDelay / delayBeforeDrop) * 1);
+                float per = 1 - (currentDelay / delayBeforeDrop);
                 per = Mathf.Clamp(per, 0f, 1f);
                 delayIndicator.transform.localScale = new Vector3(per, 0.1f, per);
                 if (currentDelay <= 0)
@@ -66,7 +66,7 @@ public class tileGroundScript : MonoBehaviour
             if (status == 2 && scoreMode != "tileTouch")
             {
                 currentDelay -= Time.deltaTime;
-                float per = 1 - ((currentDelay / delayDropTime) * 1);
+                float per = 1 - (currentDelay / delayDropTime);
                 // Unlike the drop countdown, this is not clamped, so a first frame with
                 // currentDelay still at delayDropTime yields 0 rather than a negative value.
                 delayIndicator.transform.localScale = new Vector3(per, 0.1f, per);
